@@ -91,13 +91,14 @@ public class Garage : MonoBehaviour {
 		cars [carIndex].SetActive (true);
 		InstantiateTyres ();
 
+		// Looked up while the buy objects are still active; UpdateCurrentCarValues may hide them.
+		buyColorText = UIMenu.instance.buyColorObject.GetComponentInChildren<Text>();
+		buyRimText = UIMenu.instance.buyRimObject.GetComponentInChildren<Text>();
+
 		// set car
 		UpdateCurrentCarValues (carIndex);
 
 		UIMenu.instance.moneyText.text = string.Format("{0:n0}", playerMoney);
-
-		buyColorText = UIMenu.instance.buyColorObject.GetComponentInChildren<Text>();
-		buyRimText = UIMenu.instance.buyRimObject.GetComponentInChildren<Text>();
 	}
 
 	/// <summary>
@@ -184,8 +185,7 @@ public class Garage : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Dispatches by buyPartIndex. The car branch matches the value 3, while NextCar and
-	/// PreviousCar set 2.
+	/// Dispatches by buyPartIndex: 0 rim, 1 colour, 2 car.
 	/// </summary>
 	public void BuySomething() {
 		switch (buyPartIndex) {
@@ -197,7 +197,7 @@ public class Garage : MonoBehaviour {
 			BuyObject(carData.colorPrice, 1);
 			break;
 
-		case 3:
+		case 2:
 			BuyObject(carData.carFeatures [carIndex].carPrice, 2);
 			break;
 		default:

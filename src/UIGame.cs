@@ -48,8 +48,7 @@ public class UIGame : MonoBehaviour
     public RectTransform moveRightLeftRect;
 
     /// <summary>
-    /// false sends gas to forward, true to reverse. GearD sets true, so the names are inverted
-    /// relative to the effect.
+    /// false sends gas to forward (D), true to reverse (R).
     /// </summary>
     private bool gear;
 
@@ -148,8 +147,8 @@ public class UIGame : MonoBehaviour
     }
     public void Brake() { VehicleStandardInput.brake = 1; }
     public void BrakeOff() { VehicleStandardInput.brake = 0; }
-    public void GearD() { gear = true; }
-    public void GearR() { gear = false; }
+    public void GearD() { gear = false; }
+    public void GearR() { gear = true; }
     public void Handbrake() { VehicleStandardInput.handbrake = 1; }
     public void HandbrakeOff() { VehicleStandardInput.handbrake = 0; }
     /// <summary>
