@@ -114,7 +114,7 @@ public static class Scenes
         Place("Red Light", level, 20, 80, 0, typeof(Collider), typeof(LightRed));
         Place("Left Hint", level, 20, 100, 0, typeof(Collider), typeof(MoveLeft));
         Place("Road Edge", level, 30, 60, 0, typeof(Collider), typeof(RoadCheck));
-        Place("Obstacle", level, 10, 120).tag = Constants.obstacleTag;
+        Place("Obstacle", level, 10, 120, 0, typeof(Collider)).gameObject.tag = Constants.obstacleTag;
         Transform barrier = Place("Barrier", level, 0, 140, 0, typeof(Collider), typeof(Barrier));
         barrier.GetComponent<Barrier>().barrier = Make("Barrier Arm", barrier, typeof(Collider));
         return new Levels

@@ -70,8 +70,6 @@ namespace UnityEngine
         public bool activeSelf { get; internal set; } = true;
         public bool activeInHierarchy => activeSelf && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
 
-        public GameObject() : this("New Game Object") { }
-
         /// <summary>A UI object is made with typeof(RectTransform) among its component types.</summary>
         public GameObject(string name, params Type[] components) : this(name, components.Contains(typeof(RectTransform)), true)
         {
@@ -148,7 +146,6 @@ namespace UnityEngine
     {
         public GameObject gameObject { get; internal set; }
         public Transform transform => gameObject.transform;
-        public string tag { get => gameObject.tag; set => gameObject.tag = value; }
         public override string name { get => gameObject.name; set => gameObject.name = value; }
 
         public bool CompareTag(string tag) => gameObject.CompareTag(tag);

@@ -204,7 +204,6 @@ namespace UnityEngine
         public static float timeScale = 1f;
         public static float time { get; private set; }
         public static float deltaTime { get; private set; }
-        public static float unscaledTime { get; private set; }
         public static float unscaledDeltaTime { get; private set; }
         public static int frameCount { get; private set; }
 
@@ -212,7 +211,6 @@ namespace UnityEngine
         {
             frameCount++;
             unscaledDeltaTime = step;
-            unscaledTime += step;
             deltaTime = step * timeScale;
             time += deltaTime;
         }
@@ -220,7 +218,7 @@ namespace UnityEngine
         internal static void Reset()
         {
             timeScale = 1f;
-            time = deltaTime = unscaledTime = unscaledDeltaTime = 0f;
+            time = deltaTime = unscaledDeltaTime = 0f;
             frameCount = 0;
         }
     }

@@ -453,24 +453,18 @@ public class AdTests : GameTest
         Assert.Equal(1, StartAppWrapper.shown);
     }
 
-    [Fact]
-    public void NoAdWhenAdsAreRemovedOrTheNetworkIsDown()
+    [Theory]
+    [InlineData(true, NetworkReachability.ReachableViaLocalAreaNetwork)]
+    [InlineData(false, NetworkReachability.NotReachable)]
+    public void NoAdWhenAdsAreRemovedOrTheNetworkIsDown(bool removedAds, NetworkReachability network)
     {
-        SaveProgress(new GameData { isRemovedAds = true, unlockedCareer = 1, unlockedCheckpoint = 1 });
+        SaveProgress(new GameData { isRemovedAds = removedAds, unlockedCareer = 1, unlockedCheckpoint = 1 });
+        Application.internetReachability = network;
         SeedDraws(gift: 0, endAd: 2);
         Play("Career", 1);
         Trigger("Road Edge");
         Seconds(1);
         Assert.Equal(0, StartAppWrapper.shown + StartAppWrapper.loaded);
-        PersistentData.instance.isRemovedAds = false;
-        SeedDraws(gift: 0, endAd: 2);
-        UnityEngine.Random.Range(0, 9);
-        Application.internetReachability = NetworkReachability.NotReachable;
-        Hud.Restart();
-        PlayerLoop.Frame();
-        Trigger("Road Edge");
-        Seconds(1);
-        Assert.Equal(0, StartAppWrapper.shown);
     }
 }
 

@@ -108,7 +108,8 @@ public class GarageTests : GameTest
         Color before = paint.color;
         G.SelectRim(2);
         G.SelectColor(3);
-        var wheels = Enumerable.Range(0, container.childCount).Select(container.GetChild).Where(t => t.gameObject.activeSelf && t.name == "Rim 2(Clone)");
+        var wheels = Enumerable.Range(0, container.childCount).Select(container.GetChild).Where(t => t.gameObject.activeSelf && t.name.StartsWith("Rim"));
+        Assert.Equal(4, wheels.Count(w => w.name == "Rim 2(Clone)"));
         Assert.Equal(4, wheels.Count());
         Assert.Contains(wheels, w => w.position.x == 1f && w.position.z == 1.5f);
         Assert.NotEqual(before, paint.color);
@@ -309,6 +310,7 @@ public class ModeTests : GameTest
         Assert.True(SaveGame.Exists(Constants.carDataFile));
         PlayerLoop.Frame();
         Assert.Equal(1, SceneManager.GetActiveScene().buildIndex);
+        Assert.True(PersistentData.instance);
         Assert.Equal(GameMode.GameType.Career, GameMode.gameType);
     }
 
