@@ -30,6 +30,9 @@ public static class Scenes
         SceneManager.scenes[1] = BuildGame;
     }
 
+    /// <summary>The wheel places, in the order that Garage reads them.</summary>
+    static readonly (string name, float x, float z)[] corners = { ("FR", 1f, 1.5f), ("FL", -1f, 1.5f), ("RR", 1f, -1.5f), ("RL", -1f, -1.5f) };
+
     static GameObject Make(string name, Transform parent, params Type[] types)
     {
         var go = new GameObject(name, types);
@@ -151,9 +154,9 @@ public static class Scenes
         var effects = car.GetComponent<VehicleVisualEffects>();
         effects.signalLeft = Make("Signal Left", car.transform);
         effects.signalRight = Make("Signal Right", car.transform);
-        foreach (var (name, x, z) in new[] { ("Wheel FR", 1f, 1.5f), ("Wheel FL", -1f, 1.5f), ("Wheel RR", 1f, -1.5f), ("Wheel RL", -1f, -1.5f) })
+        foreach (var (name, x, z) in corners)
         {
-            var tyre = Place(name, car.transform, x, z, 0, typeof(VehicleTyre)).GetComponent<VehicleTyre>();
+            var tyre = Place("Wheel " + name, car.transform, x, z, 0, typeof(VehicleTyre)).GetComponent<VehicleTyre>();
             tyre.vehicleTyre = tyreData;
             tyre.wheelRotation = x < 0 ? VehicleTyre.WheelRotation.Left : VehicleTyre.WheelRotation.Right;
         }
@@ -238,11 +241,10 @@ public static class Scenes
         sky.speed = 2f;
     }
 
-    /// <summary>The wheel places, in the order that Garage reads them.</summary>
     static GameObject GarageCar(int index, Transform parent)
     {
         Transform car = Make("Car " + index, parent).transform;
-        foreach (var (name, x, z) in new[] { ("FR", 1f, 1.5f), ("FL", -1f, 1.5f), ("RR", 1f, -1.5f), ("RL", -1f, -1.5f) })
+        foreach (var (name, x, z) in corners)
             Place(name, car, x, z, 0, typeof(MenuTyre));
         return car.gameObject;
     }
