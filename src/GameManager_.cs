@@ -296,13 +296,13 @@ public class GameManager_ : MonoBehaviour
         PersistentData.instance.playerMoney += CalculateCpPoint();
         cpFinished = true;
 
-        // Finishing the last checkpoint level sets unlocked back to 1; others add one regardless
-        // of which level was played.
+        // Finishing the last checkpoint level keeps it unlocked; a replayed earlier level unlocks
+        // nothing.
         if(PersistentData.instance.selectedLevel == InstantiateManager.instance.cpData.cpLevels.Length)
         {
-            PersistentData.instance.unlockedCheckpoint = 1;
+            PersistentData.instance.unlockedCheckpoint = InstantiateManager.instance.cpData.cpLevels.Length;
         }
-        else
+        else if(PersistentData.instance.selectedLevel == PersistentData.instance.unlockedCheckpoint)
         {
             PersistentData.instance.unlockedCheckpoint++;
         }

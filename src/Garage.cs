@@ -553,8 +553,8 @@ public class Garage : MonoBehaviour {
 	}
 
 	void RestoreOldGameData() {
-		// The restore key is set before reading, so migration runs at most once even if no game
-		// data file is written afterwards.
+		// The restore key is set before reading, so migration runs at most once; what it reads is
+		// saved at once.
 		if (!PlayerPrefs.HasKey (Constants.gameRestoreKey)) {
 			PlayerPrefs.SetInt (Constants.gameRestoreKey, 1);
 	
@@ -562,6 +562,7 @@ public class Garage : MonoBehaviour {
 
 			ownedCarIndex = PlayerPrefs.GetInt ("car", 0);	
 
+			Save ();
 
 		}
 	}
@@ -605,6 +606,7 @@ public class Garage : MonoBehaviour {
 
 
 			}
+			SaveCarData ();
 		}
 	}
 

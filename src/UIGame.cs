@@ -63,6 +63,7 @@ public class UIGame : MonoBehaviour
 
     private bool blinkRight = false;
     private bool blinkLeft = false;
+    private Coroutine blinkRightRoutine, blinkLeftRoutine;
     private bool buttonPressedRight;
     private bool buttonPressedLeft;
 
@@ -365,6 +366,7 @@ public class UIGame : MonoBehaviour
         // Turns off whichever side is on without toggling, so calling it again is harmless.
         if (buttonPressedLeft)
         {
+            buttonPressedLeft = false;
             OnTurnLeft(false);
 
             if (vehicleAudio != null)
@@ -374,6 +376,7 @@ public class UIGame : MonoBehaviour
         }
         if (buttonPressedRight)
         {
+            buttonPressedRight = false;
             OnTurnRight(false);
 
             if (vehicleAudio != null)
@@ -389,9 +392,9 @@ public class UIGame : MonoBehaviour
         {
             if (isTurning)
             {
-                // Each call starts a new coroutine; the old one ends only when its flag goes
-                // false, so rapid toggles may overlap briefly.
-                StartCoroutine(LightBlinkLeft(turnLeftLight));
+                // A quick toggle stops the old blink, so only one runs.
+                if (blinkLeftRoutine != null) StopCoroutine(blinkLeftRoutine);
+                blinkLeftRoutine = StartCoroutine(LightBlinkLeft(turnLeftLight));
             }
             else
             {
@@ -407,7 +410,8 @@ public class UIGame : MonoBehaviour
         {
             if (isTurning)
             {
-                StartCoroutine(LightBlinkRight(turnRightLight));
+                if (blinkRightRoutine != null) StopCoroutine(blinkRightRoutine);
+                blinkRightRoutine = StartCoroutine(LightBlinkRight(turnRightLight));
             }
             else
             {

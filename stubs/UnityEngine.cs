@@ -171,6 +171,8 @@ namespace UnityEngine
             return c;
         }
 
+        public void StopCoroutine(Coroutine routine) => routine.done = true;
+
         public void StopAllCoroutines()
         {
             foreach (Coroutine c in PlayerLoop.coroutines.Where(c => ReferenceEquals(c.owner, this))) c.done = true;

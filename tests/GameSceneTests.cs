@@ -173,6 +173,12 @@ public class CheckpointTests : GameTest
         Assert.Equal("230", Hud.totalTxtCp.text);
         Assert.Equal(230, Saved().playerMoney);
         Assert.Equal(2, Saved().unlockedCheckpoint);
+        Hud.Restart();
+        PlayerLoop.Frame();
+        Pass();
+        Pass();
+        Pass();
+        Assert.Equal(2, Saved().unlockedCheckpoint);
     }
 
     [Fact]
@@ -200,18 +206,18 @@ public class CheckpointTests : GameTest
     }
 
     [Fact]
-    public void TheLastCheckpointLevelStartsOverAtOne()
+    public void TheLastCheckpointLevelStaysUnlocked()
     {
         SaveProgress(new GameData { unlockedCareer = 1, unlockedCheckpoint = 2 });
         Play("Checkpoint");
         Pass();
         Pass();
         Pass();
-        Assert.Equal(1, Saved().unlockedCheckpoint);
+        Assert.Equal(2, Saved().unlockedCheckpoint);
         Hud.NextLevelCp();
         PlayerLoop.Frame(2);
-        Assert.Equal(1, PersistentData.instance.selectedLevel);
-        Assert.NotNull(GameObject.Find("Checkpoint Level 1(Clone)"));
+        Assert.Equal(2, PersistentData.instance.selectedLevel);
+        Assert.NotNull(GameObject.Find("Checkpoint Level 2(Clone)"));
     }
 }
 
@@ -356,6 +362,8 @@ public class SignalTests : GameTest
         Seconds(0.5f);
         Assert.False(right.activeSelf);
         Assert.False(Car.GetComponent<VehicleAudio>().signalPlaying);
+        Hud.SignalRight();
+        Assert.True(right.activeSelf);
     }
 
     [Fact]

@@ -257,7 +257,7 @@ public class SaveTests : GameTest
     }
 
     [Fact]
-    public void AnOlderPlayerPrefsSaveIsTakenOverOnce()
+    public void AnOlderPlayerPrefsSaveIsTakenOverOnceAndKept()
     {
         PlayerPrefs.SetInt("money", 5000);
         PlayerPrefs.SetInt("car", 3);
@@ -271,8 +271,11 @@ public class SaveTests : GameTest
         Assert.Equal(3, Garage.instance.carIndex);
         Assert.True(slot.carUnlocked && slot.rims[2] && slot.rims[3] && slot.colors[4]);
         Assert.False(slot.rims[1]);
+        PlayerPrefs.SetInt("money", 9000);
+        Scenes.Register();
         Menu();
-        Assert.Equal(0, Garage.instance.PlayerMoney);
+        Assert.Equal(5000, Garage.instance.PlayerMoney);
+        Assert.True(Scenes.carData.carDataSlots[3].carUnlocked);
     }
 
     [Fact]
