@@ -222,15 +222,12 @@ public class GameManager_ : MonoBehaviour
     /// </summary>
     int CalculateCareerPoint()
     {
-        int value = (trafficLightCount * 100) + (signalCount * 10) + levelBonus;
-
-        return value;
+        return (trafficLightCount * 100) + (signalCount * 10) + levelBonus;
     }
 
     int CalculateCpPoint()
     {
-        int value = checkpointCount * 10 + levelBonus;
-        return value;
+        return checkpointCount * 10 + levelBonus;
     }
 
     /// <summary>

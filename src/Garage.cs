@@ -243,13 +243,13 @@ public class Garage : MonoBehaviour {
 		rl = new GameObject[tyreData.wheels.Length];
 
 		for (int i = 0; i < tyreData.wheels.Length; i++) {
-			fr [i] = Instantiate (tyreData.wheels[i], new Vector3 (0, 0, 0)
+			fr [i] = Instantiate (tyreData.wheels[i], Vector3.zero
 				, Quaternion.identity);
-			fl [i] = Instantiate (tyreData.wheels[i], new Vector3 (0, 0, 0)
+			fl [i] = Instantiate (tyreData.wheels[i], Vector3.zero
 				, Quaternion.identity);
-			rr [i] = Instantiate (tyreData.wheels[i], new Vector3 (0, 0, 0)
+			rr [i] = Instantiate (tyreData.wheels[i], Vector3.zero
 				, Quaternion.identity);
-			rl [i] = Instantiate (tyreData.wheels[i], new Vector3 (0, 0, 0)
+			rl [i] = Instantiate (tyreData.wheels[i], Vector3.zero
 				, Quaternion.identity);
 
 			fr [i].SetActive (false);

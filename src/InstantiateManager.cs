@@ -111,9 +111,9 @@ public class InstantiateManager : MonoBehaviour
         // mapIndex selects which entry of levelMaps is the map for this level.
         var index = levelData.levels[levelIndex].mapIndex;
 
-        GameObject m = Instantiate(levelData.levels[levelIndex].levelPrefab, Vector3.zero, Quaternion.identity) as GameObject;
+        Instantiate(levelData.levels[levelIndex].levelPrefab, Vector3.zero, Quaternion.identity);
 
-        GameObject Mapprefab1 = Instantiate(levelData.levelMaps[index], new Vector3(0, 0, 0), Quaternion.identity) as GameObject;
+        Instantiate(levelData.levelMaps[index], Vector3.zero, Quaternion.identity);
 
         // Each level car transform marks where and at which rotation a traffic car prefab goes.
         if(levelData.levels[levelIndex].levelCars.Length > 0)
@@ -157,12 +157,12 @@ public class InstantiateManager : MonoBehaviour
         levelBonus = cpData.cpLevels[levelIndex].levelBonus;
         levelTime = cpData.cpLevels[levelIndex].levelTime;
 
-        GameObject mapPrefab = Instantiate(cpData.cpMap, new Vector3(0,0,0), Quaternion.identity) as GameObject;
+        Instantiate(cpData.cpMap, Vector3.zero, Quaternion.identity);
 
-        GameObject n = Instantiate(cpData.cpLevels[levelIndex].levelPrefab, Vector3.zero, Quaternion.identity) as GameObject;
+        Instantiate(cpData.cpLevels[levelIndex].levelPrefab, Vector3.zero, Quaternion.identity);
 
         // The icon starts at the first checkpoint and is moved along by SetCpTransform.
-        cpIcon = Instantiate(cpData.cpIconPrefab, cpData.cpLevels[levelIndex].cpPositions[0].position, Quaternion.identity) as GameObject;
+        cpIcon = Instantiate(cpData.cpIconPrefab, cpData.cpLevels[levelIndex].cpPositions[0].position, Quaternion.identity);
 
         carPos = cpData.cpLevels[levelIndex].carPosition.position;
         carRot = Quaternion.Euler(cpData.cpLevels[levelIndex].carPosition.eulerAngles);
@@ -172,7 +172,7 @@ public class InstantiateManager : MonoBehaviour
     {
         trafficSpawner.SetActive(false);
 
-        GameObject mapPrefab = Instantiate(levelData.driftMap, new Vector3(0, 0, 0), Quaternion.identity) as GameObject;
+        Instantiate(levelData.driftMap, Vector3.zero, Quaternion.identity);
 
         // Drift and stunt maps share a fixed start position and rotation.
         carPos = new Vector3(-116, 0, 110);
@@ -183,7 +183,7 @@ public class InstantiateManager : MonoBehaviour
     {
         trafficSpawner.SetActive(false);
 
-        GameObject mapPrefab = Instantiate(levelData.stuntMap, new Vector3(0, 0, 0), Quaternion.identity) as GameObject;
+        Instantiate(levelData.stuntMap, Vector3.zero, Quaternion.identity);
 
         carPos = new Vector3(-116, 0, 110);
         carRot = Quaternion.Euler(new Vector3(0, -90, 0));
@@ -209,16 +209,9 @@ public class InstantiateManager : MonoBehaviour
         n = n.Substring(0, 2);
 
         // Example: "12car" gives 12; "3car" fails on "3c" and falls back to 3; no digits give 0.
-        if (int.TryParse(n, out index))
+        if (!int.TryParse(n, out index))
         {
-            
-        }
-        else
-        {
-            if(int.TryParse(n.Substring(0,1), out index))
-            {
-               
-            }
+            int.TryParse(n.Substring(0,1), out index);
         }
 
         return index;

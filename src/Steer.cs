@@ -40,7 +40,7 @@ public class Steer : MonoBehaviour
 
         // The centre is converted back to touch coordinates with y growing upward, so it can be
         // compared with Touch.position.
-        wheelCenter = new Vector2(wheelPosition.x + wheelPosition.width * 00.5f, Screen.height - wheelPosition.y - wheelPosition.height * 0.5f);
+        wheelCenter = new Vector2(wheelPosition.x + wheelPosition.width * 0.5f, Screen.height - wheelPosition.y - wheelPosition.height * 0.5f);
     }
 
     public float GetAngle()
@@ -52,7 +52,7 @@ public class Steer : MonoBehaviour
     {
         if (wheelBeingHeld)
         {
-            Vector2 touchPos = new Vector2(0.0f, 0.0f);
+            Vector2 touchPos = Vector2.zero;
             foreach (Touch touch in Input.touches)
                 if (touch.fingerId == touchId)
                 {

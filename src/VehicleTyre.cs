@@ -22,14 +22,14 @@ public class VehicleTyre : MonoBehaviour
         if (wheelRotation == WheelRotation.Left)
         {
             // Left wheels are turned 180 degrees around Y so the rim faces outward.
-            GameObject _tekerlek = Instantiate(vehicleTyre.wheels[wheelIndex], new Vector3(transform.position.x,transform.position.y,transform.position.z), Quaternion.Euler(wheelRot.x, wheelRot.y +180, wheelRot.z));
+            GameObject _tekerlek = Instantiate(vehicleTyre.wheels[wheelIndex], transform.position, Quaternion.Euler(wheelRot.x, wheelRot.y +180, wheelRot.z));
 
             _tekerlek.transform.parent = gameObject.transform;
             _tekerlek.transform.localScale = transform.localScale;
         }
         else
         {
-            GameObject _tekerlek = Instantiate(vehicleTyre.wheels[wheelIndex], new Vector3(transform.position.x,transform.position.y,transform.position.z), Quaternion.Euler(wheelRot));
+            GameObject _tekerlek = Instantiate(vehicleTyre.wheels[wheelIndex], transform.position, Quaternion.Euler(wheelRot));
 
             _tekerlek.transform.parent = gameObject.transform;
             _tekerlek.transform.localScale = transform.localScale;
