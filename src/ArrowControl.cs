@@ -1,33 +1,33 @@
 using UnityEngine;
 
 /// <summary>
-/// Static flags drive the wheel from UI buttons; left/right mean held, left2/right2 mean still
-/// returning to centre after release.
+/// Static flags drive the wheel from UI buttons; left/right mean held, leftReturning/rightReturning
+/// mean still returning to centre after release. Right turns the angle negative, as Steer does.
 /// </summary>
 public class ArrowControl : MonoBehaviour
 { 	
-	public static bool right;
-    public static bool right2;
-    public static bool left;
-	public static bool left2;
+	public static bool left;
+    public static bool leftReturning;
+    public static bool right;
+	public static bool rightReturning;
 
 	void Start ()
 	{
-	    right = false;
-        left = false;
+	    left = false;
+        right = false;
 	}
 
     void Update()
     {       
         // Held turns at 600 degrees per second, clamped to 200, so full lock takes a third of a
         // second.
-        if (left)
+        if (right)
         {
                Steer.wheelAngle-= Time.deltaTime * 600;
             if (Steer.wheelAngle < -200)
                 Steer.wheelAngle = -200;
         }
-        else if(!left && left2)
+        else if(!right && rightReturning)
         {
                 Steer.wheelAngle += Time.deltaTime * 600;
             // Returning stops exactly at zero and clears the flag, so centring never overshoots to
@@ -35,22 +35,22 @@ public class ArrowControl : MonoBehaviour
             if (Steer.wheelAngle > 0)
             {
                 Steer.wheelAngle = 0;
-                left2 = false;
+                rightReturning = false;
             }
         }
-         if (right)
+         if (left)
         {
                 Steer.wheelAngle += Time.deltaTime * 600;
             if (Steer.wheelAngle > 200)
                 Steer.wheelAngle = 200;
         }
-         else if(!right && right2)
+         else if(!left && leftReturning)
         {
                 Steer.wheelAngle -= Time.deltaTime * 600;
             if(Steer.wheelAngle < 0)
             {
                 Steer.wheelAngle = 0;
-                right2 = false;
+                leftReturning = false;
             }
         }
     }

@@ -152,14 +152,10 @@ public class UIGame : MonoBehaviour
     public void GearR() { gear = true; }
     public void Handbrake() { VehicleStandardInput.handbrake = 1; }
     public void HandbrakeOff() { VehicleStandardInput.handbrake = 0; }
-    /// <summary>
-    /// The arrow directions are swapped on purpose relative to ArrowControl's field names; keep
-    /// these pairs together.
-    /// </summary>
-    public void ArrowRight() { ArrowControl.left = true; }
-    public void ArrowRightOff() { ArrowControl.left = false; ArrowControl.left2 = true; }
-    public void ArrowLeft() { ArrowControl.right = true; }
-    public void ArrowLeftOff() { ArrowControl.right = false; ArrowControl.right2 = true; }
+    public void ArrowRight() { ArrowControl.right = true; }
+    public void ArrowRightOff() { ArrowControl.right = false; ArrowControl.rightReturning = true; }
+    public void ArrowLeft() { ArrowControl.left = true; }
+    public void ArrowLeftOff() { ArrowControl.left = false; ArrowControl.leftReturning = true; }
     
     #region Player_Info_Image
     public void MoveForwardOn() { Utilities.MoveInScreenY(moveForwardRect); }

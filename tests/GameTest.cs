@@ -29,7 +29,7 @@ public abstract class GameTest : IDisposable
         StartAppWrapper.loaded = StartAppWrapper.shown = 0;
         MainMenu.isOpenGarage = false;
         VehicleStandardInput.gas = VehicleStandardInput.gasBack = VehicleStandardInput.brake = VehicleStandardInput.handbrake = 0;
-        ArrowControl.left = ArrowControl.left2 = ArrowControl.right = ArrowControl.right2 = false;
+        ArrowControl.left = ArrowControl.leftReturning = ArrowControl.right = ArrowControl.rightReturning = false;
         Steer.wheelAngle = 0;
         Input.touches = new Touch[0];
         Input.acceleration = Vector3.zero;
