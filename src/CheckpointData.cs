@@ -4,7 +4,7 @@ using UnityEngine;
 /// <summary>
 /// Asset holding the checkpoint map, the moving icon prefab and every checkpoint level.
 /// </summary>
-[CreateAssetMenu(menuName = "galmelin/CheckpointData")]
+[CreateAssetMenu(menuName = ConstData.assetMenu + "CheckpointData")]
 public class CheckpointData : ScriptableObject
 {
     [SerializeField]

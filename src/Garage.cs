@@ -136,40 +136,40 @@ public class Garage : MonoBehaviour {
 	}
 		
 	/// <summary>
-	/// Previews rim a on the car even when it is not owned. Only owned rims are written to the slot
+	/// Previews the rim on the car even when it is not owned. Only owned rims are written to the slot
 	/// as the selection.
 	/// </summary>
-	public void SelectRim(int a) {
+	public void SelectRim(int rim) {
 
-		Utilities.SetTyreTransform (a, rr, fr, fl, rl, rrTransform, frTransform, flTransform, rlTransform);
-		Utilities.SelectRim (a, UIMenu.instance.rimBox);
-		if (CheckIfOwnedRim(carIndex, a)) {
-			carData.carDataSlots [carIndex].rimIndex = (byte)a;
+		Utilities.SetTyreTransform (rim, rr, fr, fl, rl, rrTransform, frTransform, flTransform, rlTransform);
+		Utilities.SelectRim (rim, UIMenu.instance.rimBox);
+		if (CheckIfOwnedRim(carIndex, rim)) {
+			carData.carDataSlots [carIndex].rimIndex = (byte)rim;
 			UIMenu.instance.buyRimObject.SetActive (false);
 		} else {
 			buyPartIndex = 0;
 			UIMenu.instance.buyRimObject.SetActive (true);
-			buyRimText.text = string.Format ("{0:n0}", carData.rimPrices [a]);
+			buyRimText.text = string.Format ("{0:n0}", carData.rimPrices [rim]);
 		}
-		currentRimIndex = a;
+		currentRimIndex = rim;
 	}
 
 	/// <summary>
-	/// Applies colour a to the car's shared material as a preview. Only owned colours are stored in
+	/// Applies the colour to the car's shared material as a preview. Only owned colours are stored in
 	/// the slot.
 	/// </summary>
-	public void SelectColor(int a) {
+	public void SelectColor(int color) {
 
-		Utilities.SelectColor (a, carData.carFeatures[carIndex].carMaterial, UIMenu.instance.colorBox);
-		if (CheckIfOwnedColor(carIndex, a)) {
-			carData.carDataSlots [carIndex].colorIndex = (byte)a;
+		Utilities.SelectColor (color, carData.carFeatures[carIndex].carMaterial, UIMenu.instance.colorBox);
+		if (CheckIfOwnedColor(carIndex, color)) {
+			carData.carDataSlots [carIndex].colorIndex = (byte)color;
 			UIMenu.instance.buyColorObject.SetActive (false);
 		} else {
 			buyPartIndex = 1;
 			UIMenu.instance.buyColorObject.SetActive (true);
 			buyColorText.text = string.Format ("{0:n0}", carData.colorPrice);
 		}
-		currentColorIndex = a;
+		currentColorIndex = color;
 	}
 
 	public void BuyRim() {
@@ -427,7 +427,7 @@ public class Garage : MonoBehaviour {
 		});
 
 		Text text = UIMenu.instance.popUps [5].gameObject.GetComponentsInChildren<Text> () [0];
-		text.text = string.Format ("<color=#FF0000FF> Not Enough Money! </color> \nDo you want to go to store?");
+		text.text = "<color=#FF0000FF> Not Enough Money! </color> \nDo you want to go to store?";
 	}
 
 	void BoughtRim() {
@@ -575,8 +575,8 @@ public class Garage : MonoBehaviour {
 			// The older format covered only the first 7 cars. The inner loops read colours 3..6
 			// and rims 1..4.
 			for (int j = 0; j < 7; j++) {
-				int cR = PlayerPrefs.GetInt ("c_" + j + "_r", 0);
-				int cj = PlayerPrefs.GetInt ("c_" + j + "_j", 0);
+				int selectedColor = PlayerPrefs.GetInt ("c_" + j + "_r", 0);
+				int selectedRim = PlayerPrefs.GetInt ("c_" + j + "_j", 0);
 
 				for (int i = 3; i < 7; i++) {
 					if (PlayerPrefs.GetInt ("c_" + j + "_r_" + i, 0) != 0) {
@@ -596,12 +596,12 @@ public class Garage : MonoBehaviour {
 
 				// The colour and rim that were selected in the old save are always marked owned,
 				// so the current selection never shows as locked.
-				if (!carData.carDataSlots [j].colors[cR]) {
-					carData.carDataSlots [j].colors [cR] = true;
+				if (!carData.carDataSlots [j].colors[selectedColor]) {
+					carData.carDataSlots [j].colors [selectedColor] = true;
 				}
 
-				if (!carData.carDataSlots [j].rims[cj]) {
-					carData.carDataSlots [j].rims [cj] = true;
+				if (!carData.carDataSlots [j].rims[selectedRim]) {
+					carData.carDataSlots [j].rims [selectedRim] = true;
 				}
 
 

@@ -4,7 +4,7 @@ using System;
 /// <summary>
 /// Asset holding career levels, their maps and car prefabs, and the drift and stunt maps.
 /// </summary>
-[CreateAssetMenu(menuName = "galmelin/LevelData")]
+[CreateAssetMenu(menuName = ConstData.assetMenu + "LevelData")]
 public class LevelData : ScriptableObject
 {
     

@@ -136,7 +136,7 @@ public class UIGame : MonoBehaviour
         {
             VehicleStandardInput.gas = 1;    
         }
-        else if (gear)
+        else
         {
             VehicleStandardInput.gasBack = 1;
         }
@@ -262,10 +262,10 @@ public class UIGame : MonoBehaviour
     #endregion
     
     #region Score Management
-    public void SetScores(int trafficLigth, int signal, int levelBonus, int total)
+    public void SetScores(int trafficLight, int signal, int levelBonus, int total)
     {
         // The labels show multipliers of 100 and 10, but the total is computed by the caller.
-        trafficLightTxt.text = trafficLigth.ToString() + " x 100"; 
+        trafficLightTxt.text = trafficLight.ToString() + " x 100"; 
         signalTxt.text = signal.ToString() + " x 10"; 
         bonusTxt.text = levelBonus.ToString(); 
         totalTxt.text = total.ToString(); 
